@@ -13,6 +13,7 @@ public class BlueToothUIConnect : UIBase {
     /// each call adds handlers again.
     /// </summary>
     public void Init() {
+        researchBtn.onClick.AddListener(BlueToothManager.instance.ConnectBlue);
         if(!BlueToothManager.instance.isConnect) {
             Open();
         }

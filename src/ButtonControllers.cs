@@ -37,7 +37,7 @@ public class ButtonControllers : MonoBehaviour
     /// Replaces the button list and puts focus on the first entry; does nothing off TV, so focus
     /// sprites are only swapped there.
     /// </summary>
-    public void SetBtns(Button[] btns)
+    public void SetBtns(params Button[] btns)
     {
         if (!TVUtils.isTV())
             return;

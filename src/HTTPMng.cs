@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class HTTPMng : MonoBehaviour
 {
     public static HTTPMng instance;
-    string host = "http://apis.score-server.example/uploadRotateScore";
+    public string host = "http://apis.score-server.example/uploadRotateScore";
     void Awake()
     {
         instance = this;
