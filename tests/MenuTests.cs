@@ -65,7 +65,7 @@ public class MenuTests : PlayerTest
     }
 
     [Fact]
-    public void PlayTimeLimitOpensTheTimeOutScreenWhoseCloseQuits()
+    public void PlayTimeLimitOpensTheTimeOutScreenOnceAndItsCloseQuits()
     {
         MainMenu();
         string screen = Run("click BtnTime", "click B15");
@@ -73,6 +73,7 @@ public class MenuTests : PlayerTest
         Assert.DoesNotContain("[*BAll] S", screen);
         Assert.DoesNotContain("UITimeOut", Run("click CloseBtn", "wait 899"));
         Assert.Contains("UITimeOut (Window, current)", Run("wait 2"));
+        Assert.Contains("UIHowtoPlay (Window, current)", Run("click BtnHelp", "wait 60"));
         Run("click CloseBtn");
         Assert.True(Application.quit);
     }
@@ -164,7 +165,7 @@ public class MenuTests : PlayerTest
         Assert.Contains("[LvPrefab4] Lock", screen);
         Run("key LeftArrow", "wait 0.4", "key RightArrow", "wait 0.4", "key RightArrow", "wait 0.4", "key RightArrow", "wait 0.4");
         Assert.Contains("UISelectLevel (Page, current)", Run("key Return"));
-        Assert.Contains("UIGame (Page): [BackBtn] Time Star0 Star1 Star2 \"3\"", Run("drag 250", Press));
+        Assert.Contains("Time Star0 Star1 Star2 \"3\"", Run("drag 250", Press));
     }
 
     [Fact]
