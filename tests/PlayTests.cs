@@ -82,6 +82,8 @@ public class PlayTests : PlayerTest
     [Fact]
     public void StarsFollowTheTimeLeftAndTheBestIsKept()
     {
+        // No server, whose answer would bring the best star back.
+        player = new Player("http://127.0.0.1:" + FreePort() + "/uploadRotateScore");
         Play(1);
         Assert.Contains("[ContinueBtn] Star0 Star1 \"1\"", Run("wait 50", Blocks(13, 14), "wait 0.4", Press, "wait 7"));
         Assert.Equal(2, JModel.GetStar(1));
