@@ -10,10 +10,7 @@ public class PlayTests : PlayerTest
     [Fact]
     public void LevelShowsLoadingThenTheBlocksTurnTheToyAndTheMainButtonChecksIt()
     {
-        for (int i = 1; i < 3; i++) JModel.SaveScore(i, 1, false);
-        JModel.SaveNearLv(3);
-        LevelSelect();
-        Assert.Contains("UILoading (Window, current)", Run(Blocks(), "key Return"));
+        Assert.Contains("UILoading (Window, current)", Enter(3));
         Assert.Contains("Toy: forward", Run("wait 6"));
         Assert.False(Level.CheckRst());
         int[] right = Solve();
@@ -83,7 +80,7 @@ public class PlayTests : PlayerTest
     public void StarsFollowTheTimeLeftAndTheBestIsKept()
     {
         // No server, whose answer would bring the best star back.
-        player = new Player("http://127.0.0.1:" + FreePort() + "/uploadRotateScore");
+        player = new Player(ClosedScoreUrl());
         Play(1);
         Assert.Contains("[ContinueBtn] Star0 Star1 \"1\"", Run("wait 50", Blocks(13, 14), "wait 0.4", Press, "wait 7"));
         Assert.Equal(2, JModel.GetStar(1));
@@ -147,7 +144,7 @@ public class PlayTests : PlayerTest
     [Fact]
     public void WithoutTheServerThePassScreenStillShows()
     {
-        player = new Player("http://127.0.0.1:" + FreePort() + "/uploadRotateScore");
+        player = new Player(ClosedScoreUrl());
         Play(2);
         Solve();
         Assert.Contains("UIGamePass (Window, current)", Run(Press, "wait 5"));

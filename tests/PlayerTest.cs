@@ -52,6 +52,9 @@ public abstract class PlayerTest : IDisposable
         return free;
     }
 
+    /// <summary>A score address on 127.0.0.1 where nothing listens.</summary>
+    protected static string ClosedScoreUrl() => "http://127.0.0.1:" + FreePort() + "/uploadRotateScore";
+
     /// <summary>The screen after the last command.</summary>
     protected string Run(params string[] commands)
     {
@@ -73,13 +76,20 @@ public abstract class PlayerTest : IDisposable
         return Run(Blocks(13, 14, 15, 16, 17, 18), "click BtnPlay", Press, "wait 0.4");
     }
 
-    /// <summary>Plays level lv, the levels before it passed, until its toy shows (after the guide on level 1).</summary>
-    protected string Play(int lv)
+    /// <summary>Enters level lv from level select, the levels before it passed.</summary>
+    protected string Enter(int lv)
     {
         for (int i = 1; i < lv; i++) JModel.SaveScore(i, 1, false);
         JModel.SaveNearLv(lv);
         LevelSelect();
-        return Run(Blocks(), "key Return", lv == 1 ? "wait 70" : "wait 6");
+        return Run(Blocks(), "key Return");
+    }
+
+    /// <summary>Plays level lv until its toy shows (after the guide on level 1).</summary>
+    protected string Play(int lv)
+    {
+        Enter(lv);
+        return Run(lv == 1 ? "wait 70" : "wait 6");
     }
 
     /// <summary>The part of the level in play: the last toy that shows.</summary>
