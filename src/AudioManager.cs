@@ -45,12 +45,12 @@ public class AudioManager : MonoBehaviour
 
     public void Pause()
     {
-        music.Stop();
+        music.Pause();
     }
 
     public void Resume()
     {
-        music.Play();
+        music.UnPause();
     }
 
     public void PlayEffect(string name)

@@ -85,8 +85,10 @@ public class BlueToothManager : MonoBehaviour {
     #region jar接口方法
     static void Connect() {
         // Calls into the Android helper; this works only on an Android device.
-        AndroidJavaClass bth = new AndroidJavaClass("com.stone.BlueToohHelper");
-        bth.CallStatic("Connect");
+        using (AndroidJavaClass bth = new AndroidJavaClass("com.stone.BlueToohHelper"))
+        {
+            bth.CallStatic("Connect");
+        }
     }
     #endregion
 }

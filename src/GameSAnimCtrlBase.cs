@@ -113,7 +113,9 @@ public class GameSAnimCtrlBase : MonoBehaviour
 
     void UpdateRst()
     {
-        level.RotateToy();
+        // No level while one loads; its start reads the blocks again.
+        if (level != null)
+            level.RotateToy();
     }
 
     protected virtual IEnumerator YieldPlaySucAnim()

@@ -100,6 +100,7 @@ public class UIGamePass : UIBase
     {
         int index = Random.Range(0, giftPrefabs.Length);
         GameObject o = Instantiate(giftPrefabs[index]);
+        gifts.Add(o);
         // Placed under the prefab's parent so it shares the template's canvas and layout.
         o.transform.SetParent(giftPrefabs[index].transform.parent, true);
         o.SetActive(true);

@@ -11,7 +11,8 @@ public class PlayTests : PlayerTest
     public void LevelShowsLoadingThenTheBlocksTurnTheToyAndTheMainButtonChecksIt()
     {
         Assert.Contains("UILoading (Window, current)", Enter(3));
-        Assert.Contains("Toy: forward", Run("wait 6"));
+        // A block list during the loading wait, before any level is there, is read once it starts.
+        Assert.Contains("Toy: forward", Run(Blocks(), "wait 6"));
         Assert.False(Level.CheckRst());
         int[] right = Solve();
         Assert.Contains("effects: wrong", Run(Blocks(right.Append(16).ToArray()), "wait 0.4", Press));
@@ -69,9 +70,14 @@ public class PlayTests : PlayerTest
         Assert.Equal(3, JModel.GetStar(1));
         Assert.True(JModel.isUnLock(2));
         Assert.False(JModel.isUnLock(3));
+        var gifts = UIBase.GetUI<UIGamePass>().GetComponentsInChildren<RTLineAnimation>().Select(g => g.gameObject).ToList();
+        Assert.NotEmpty(gifts);
         Assert.Contains("Time Star0 Star1 Star2 \"2\"", Run(Press, "wait 6"));
         Solve();
-        Assert.Contains("Time Star0 Star1 Star2 \"2\"", Run(Press, "wait 5", "click ReplayBtn", "wait 6"));
+        Run(Press, "wait 5");
+        // The gifts still flying when the pass screen closed go when it shows again.
+        Assert.All(gifts, g => Assert.True(g == null));
+        Assert.Contains("Time Star0 Star1 Star2 \"2\"", Run("click ReplayBtn", "wait 6"));
         Solve();
         Assert.Contains("UISelectLevel (Page, current)", Run(Press, "wait 5", "key Escape"));
     }

@@ -118,11 +118,12 @@ namespace UnityEngine
         public void Dispose() { }
     }
 
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         readonly string className;
         public AndroidJavaClass(string className) { this.className = className; }
         public void CallStatic(string methodName, params object[] args) => Debug.Log("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+        public void Dispose() { }
     }
 
     public class Sprite : Object { }
@@ -140,6 +141,8 @@ namespace UnityEngine
 
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
+        public void Pause() => isPlaying = false;
+        public void UnPause() => isPlaying = true;
         public void PlayOneShot(AudioClip clip) => played.Add(clip);
     }
 
