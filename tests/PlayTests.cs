@@ -11,7 +11,7 @@ public class PlayTests : PlayerTest
     public void LevelShowsLoadingThenTheBlocksTurnTheToyAndTheMainButtonChecksIt()
     {
         Assert.Contains("UILoading (Window, current)", Enter(3));
-        // A block list during the loading wait, before any level is there, is read once it starts.
+        // A block list during the loading wait, before any level is there, does not stop it starting.
         Assert.Contains("Toy: forward", Run(Blocks(), "wait 6"));
         Assert.False(Level.CheckRst());
         int[] right = Solve();
