@@ -17,12 +17,12 @@ public class HTTPMng : MonoBehaviour
     /// </summary>
     public void UploadScore(string did, System.Action cb)
     {
-        WWWForm from = new WWWForm();
-        from.AddField("did", did);
+        WWWForm form = new WWWForm();
+        form.AddField("did", did);
         string str = XUPorterJSON.MiniJSON.jsonEncode(JModel.GetStars());
-        from.AddField("stars", str);
+        form.AddField("stars", str);
         Debug.LogFormat("Post:{0}, did:{1},stars:{2} ", host, did, str);
-        instance.StartCoroutine(Post(from,
+        instance.StartCoroutine(Post(form,
         (string json) =>
         {
             try
