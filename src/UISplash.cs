@@ -29,7 +29,7 @@ public class UISplash : UIBase
                 cache.Clear();
             }
             
-            prevGroup = (int)cs[i].group;
+            prevGroup = cs[i].group;
             cs[i].gameObject.SetActive(true);
             cache.Add(cs[i]);
             // Each child shows for its own duration before the next one appears.
