@@ -27,10 +27,10 @@ UnityEngine.EventSystems.IEndDragHandler
     /// Time of the last carousel move. A move within 0.31 s is undone, so the 0.3 s tweens can
     /// finish.
     /// </summary>
-    float tst = -1;
+    float lastMoveTime = -1;
 
     bool isDrag = false;
-    float xg = 0;
+    float dragDistance = 0;
 
     void Awake()
     {
@@ -117,13 +117,13 @@ UnityEngine.EventSystems.IEndDragHandler
         return HandlePlayClick(-1);
     }
 
-    bool HandlePlayClick(int offset)
+    bool HandlePlayClick(int clickedLv)
     {
         if (rowSelect == 1)
         {
             int lv = selectLevel;
             // Only a positive level replaces the selection; -1 means use selectLevel.
-            if (offset > 0) lv = offset;
+            if (clickedLv > 0) lv = clickedLv;
             // Locked levels are ignored, yet this still returns true while on the level row.
             if (lv <= JModel.GetMaxLv())
             {
@@ -145,12 +145,12 @@ UnityEngine.EventSystems.IEndDragHandler
         {
             // Restores the previous level and skips redrawing when the move is too soon after the
             // last one.
-            if(tst > 0 && Time.time - tst < 0.31f)
+            if(lastMoveTime > 0 && Time.time - lastMoveTime < 0.31f)
             {
                 selectLevel = prevSelect;
                 return;
             }
-            tst = Time.time;
+            lastMoveTime = Time.time;
             ButtonControllers.instance.SetBtns();
 
             // Moving right sends the leftmost item round to the end and snaps it there, without a
@@ -242,7 +242,7 @@ UnityEngine.EventSystems.IEndDragHandler
     public virtual void OnBeginDrag (UnityEngine.EventSystems.PointerEventData eventData)
 	{
         isDrag = true;
-        xg = 0;
+        dragDistance = 0;
 	}
 
     public virtual void OnDrag (UnityEngine.EventSystems.PointerEventData eventData)
@@ -253,12 +253,13 @@ UnityEngine.EventSystems.IEndDragHandler
             RectTransform rt = items[3].transform as RectTransform;
             Vector3 p = rt.anchoredPosition;
             p.x += x* 0.5f;
-            xg += x * 0.5f;
+            dragDistance += x * 0.5f;
 
 
-            // dis is overwritten by xg at once; the drag only counts the accumulated distance.
+            // dis is overwritten by dragDistance at once; the drag only counts the accumulated
+            // distance.
             float dis = (p.x - pos[3].x);
-            dis = xg;
+            dis = dragDistance;
             float f = Mathf.Abs(dis);
             // After 50 px of scaled drag, which is 100 px of pointer movement, it steps one level
             // and ends the drag; further dragging needs a new gesture.
