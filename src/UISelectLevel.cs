@@ -251,22 +251,16 @@ UnityEngine.EventSystems.IEndDragHandler
         if(isDrag)
         {
             RectTransform rt = items[3].transform as RectTransform;
-            Vector3 p = rt.anchoredPosition;
-            p.x += x* 0.5f;
             dragDistance += x * 0.5f;
 
 
-            // dis is overwritten by dragDistance at once; the drag only counts the accumulated
-            // distance.
-            float dis = (p.x - pos[3].x);
-            dis = dragDistance;
-            float f = Mathf.Abs(dis);
-            // After 50 px of scaled drag, which is 100 px of pointer movement, it steps one level
+            float f = Mathf.Abs(dragDistance);
+            // After 100 px of scaled drag, which is 200 px of pointer movement, it steps one level
             // and ends the drag; further dragging needs a new gesture.
             if (f> 100)
             {
                 int pre = selectLevel;
-                if(dis > 0)
+                if(dragDistance > 0)
                 {
                     selectLevel--;
                 }
