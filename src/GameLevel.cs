@@ -112,8 +112,8 @@ public class GameLevel : MonoBehaviour
     }
 
     /// <summary>
-    /// Exact vector equality; Unity's Vector3 == allows a tiny tolerance, so rounding from
-    /// rotations is absorbed.
+    /// Vector equality within the tiny tolerance of Unity's Vector3 ==, so rounding from rotations
+    /// is absorbed.
     /// </summary>
     bool equalStart()
     {
